@@ -1,0 +1,4 @@
+public class AdviceValuePair {
+	public int yesValue;
+	public int noValue;
+}

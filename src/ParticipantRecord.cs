@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+// class representing a record for a participant
+[Serializable]
+public class ParticipantRecord {
+	public Sprite participantImage;
+	public string participantName;
+}
