@@ -131,6 +131,7 @@ public class Participant
                 {
                     participantProgressValuePair.currentValue = 0;
                     newAdvicedValue = GameManager.SharedGameManager.participantInitialProgress;
+                    participantEvent.lastDeactivatedOnMoveCount = GameManager.SharedGameManager.gameProgress;
                     participantEvent = null;
                 }
             }
