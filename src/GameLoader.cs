@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.iOS;
 using System.Collections;
 
 // Responsible for loading essential game objects like the GameManager, GameEconomyManager and SoundManager. 
@@ -77,7 +78,7 @@ public class GameLoader : MonoBehaviour {
 	}
 
 	private void SetupNotifications() {
-        
+		NotificationServices.RegisterForNotifications (NotificationType.Alert | NotificationType.Badge | NotificationType.Sound);
     }
 
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using UnityEngine.iOS;
 
 public class GameOverCanvasController : MonoBehaviour
 {
@@ -179,6 +180,7 @@ public class GameOverCanvasController : MonoBehaviour
 
 	 void ScheduleLocalLocalNotification (DateTime fireDate, string alertAction, string alertBody)
 	{
+		NotificationServices.ScheduleLocalNotification (new LocalNotification { fireDate = fireDate, alertAction = alertAction, alertBody = alertBody });
 	}
 
 	long GetNextFreeGiftTimeStampTicks ()
