@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
     protected static int Coins => GameEconomyManager.SharedGameEconomyManager.GetCurrentCoinBalance();
     protected static string Scene => SceneManager.GetActiveScene().name;
 
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
     protected static void Run(float seconds) => UnityHost.Run(seconds);
 
     // Starts from the loader scene and a new game, then loads the named scene, ready to be built.

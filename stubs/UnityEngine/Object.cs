@@ -20,6 +20,8 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => UnityHost.Clone(original);
         public static T Instantiate<T>(T original) where T : Object => (T)UnityHost.Clone(original);
         public static void Destroy(Object obj) => UnityHost.Destroy(obj);
+        public static T FindObjectOfType<T>() where T : Object => UnityHost.roots.SelectMany(root => root.transform.GetComponentsInChildren<T>()).FirstOrDefault();
+
         public static void DontDestroyOnLoad(Object target) => UnityHost.kept.Add(target is Component c ? c.gameObject : (GameObject)target);
     }
 
