@@ -69,6 +69,6 @@ public class SpinningWheelController : MonoBehaviour {
     }
 
     public void ResetRotation(){
-        rectTransform.rotation=Quaternion.identity;
+        transform.rotation=Quaternion.identity;
     }
 }
