@@ -133,9 +133,10 @@ namespace UnityEngine
                     if (active)
                         Wake(behaviour);
                     else
+                    {
                         Disable(behaviour);
-                    if (!active)
                         coroutines.ForEach(coroutine => coroutine.stopped |= coroutine.owner == behaviour);
+                    }
                 }
             }
             foreach (Transform child in gameObject.transform.children.ToArray())
