@@ -580,6 +580,7 @@ public class GameManager : MonoBehaviour
 							if (count == pE.eventConditions.Length)
 							{
 								participant.StartEvent (pE);
+								doAnyEventsAlreadyExist = true;
 								list.Add (pE);
 							}
 						}
