@@ -83,7 +83,7 @@ public class PlayScreenTests : GameTest
         AudioClip clip = AudioClip.Create("Event", 44100, 1, 44100, false);
         ParticipantEvent Event(string who, string name) => new ParticipantEvent
         {
-            participantName = who, eventName = name, alertBackgroundImage = S(name), participantBackgroundImage = S(name + " bg"), eventSoundClip = clip, startingResultValue = 8,
+            participantName = who, canActivateIfAnEventAlreadyExists = true, eventName = name, alertBackgroundImage = S(name), participantBackgroundImage = S(name + " bg"), eventSoundClip = clip, startingResultValue = 8,
             eventConditions = new[] { new EventCondition { participantName = "General", comparisonOperator = ArithmeticComparisonOperators.LessThan, participantCurrentResult = 11 } },
         };
         UnityHost.SetFields(Game, new { participantEvents = new[] { Event("Banker", "Bank Run"), Event("Journalist", "Scandal") } });
