@@ -57,9 +57,7 @@ namespace UnityEngine
         {
             frame++;
             now = frame * (double)FrameTime;
-            List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-            foreach (GameObject root in roots.ToArray())
-                Collect(root, behaviours);
+            MonoBehaviour[] behaviours = roots.ToArray().SelectMany(root => root.transform.GetComponentsInChildren<MonoBehaviour>()).ToArray();
             foreach (MonoBehaviour behaviour in behaviours)
                 if (!behaviour.started && IsRunning(behaviour))
                 {
@@ -81,15 +79,6 @@ namespace UnityEngine
                 if (!coroutine.stopped && frame > coroutine.frame && now + 1e-6 >= coroutine.resumeAt)
                     Step(coroutine);
             coroutines.RemoveAll(coroutine => coroutine.stopped);
-        }
-
-        static void Collect(GameObject gameObject, List<MonoBehaviour> behaviours)
-        {
-            if (!gameObject.activeInHierarchy)
-                return;
-            behaviours.AddRange(gameObject.components.OfType<MonoBehaviour>());
-            foreach (Transform child in gameObject.transform.children)
-                Collect(child.gameObject, behaviours);
         }
 
         static bool IsRunning(MonoBehaviour behaviour) => behaviour.awoken && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy;
