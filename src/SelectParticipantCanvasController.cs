@@ -2,8 +2,8 @@
  * Builds the participant selection screen from GameManager state and moves to the next scene once
  * a choice is made. Start shows an alert for the first new participant event, adds the top bar
  * with cash and quit controls, and sets each button's picture, jail bars, event image and disabled
- * state. Tapping a participant who is neither jailed nor current makes that participant current
- * and loads "Normal Decision", while quitting loads "Main Menu". Both scene changes start the
+ * state. Tapping a participant who is neither jailed nor current (unless the only one free) makes
+ * that participant current and loads "Normal Decision", while quitting loads "Main Menu". Both scene changes start the
  * move-out animation and wait one frame before loading.
  */
 using UnityEngine;
@@ -111,7 +111,7 @@ public class SelectParticipantCanvasController : MonoBehaviour {
             return;
         }
 
-        if(participantName==GameManager.SharedGameManager.currentParticipantName){
+        if(participantName==GameManager.SharedGameManager.currentParticipantName && (participantButtonPanelControllers.Length-GameManager.SharedGameManager.GetJailedParticipants().Count)>1){
             return;
         }
 

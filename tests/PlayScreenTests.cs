@@ -112,6 +112,20 @@ public class PlayScreenTests : GameTest
         Assert.Equal("Select Participant", Scene);
         Run(0.02f);
         Assert.Equal(("Normal Decision", "Worker"), (Scene, Game.currentParticipantName));
+
+        Game.StartNewGame();
+        foreach (string name in Names.Take(4))
+            Game.AnswerJudgementMinimumDecisionQuestion(name, true);
+        Game.currentParticipantName = "Worker";
+        string heard = Game.GetCurrentParticipantNextNormalQuestion();
+        SceneManager.LoadScene("Select Participant");
+        prefabs = Node("Prefabs", null, false);
+        canvas = Select();
+        Run(0.02f);
+        canvas.ParticipantButtonTapped(5);
+        Run(0.02f);
+        Assert.Equal(("Normal Decision", "Worker"), (Scene, Game.currentParticipantName));
+        Assert.NotEqual(heard, Game.GetCurrentParticipantNextNormalQuestion());
     }
 
     [Fact]
