@@ -19,6 +19,19 @@ public static class LoaderScene
 
     static AudioClip Clip(string name) => AudioClip.Create(name, 44100, 1, 44100, false);
 
+    static ParticipantEvent Event(string participantName, string eventName, string eventDescription, string eventFailedDescription,
+        int minimumMovesBeforeEventStart, bool canActivateIfAnEventAlreadyExists, params EventCondition[] eventConditions) => new ParticipantEvent
+    {
+        participantName = participantName, eventName = eventName, eventDescription = eventDescription, eventFailedDescription = eventFailedDescription,
+        alertBackgroundImage = new Sprite { name = eventName + " Alert" }, participantBackgroundImage = new Sprite { name = eventName + " Background" },
+        nomalImage = new Sprite { name = eventName + " Normal" }, warningImage = new Sprite { name = eventName + " Warning" }, eventSoundClip = Clip(eventName),
+        minimumMovesBeforeEventStart = minimumMovesBeforeEventStart, minimumMovesBeforeReactivation = 3, startingResultValue = 6, endingingResultValue = 12,
+        canActivateIfAnEventAlreadyExists = canActivateIfAnEventAlreadyExists, eventConditions = eventConditions,
+    };
+
+    static EventCondition If(string participantName, ArithmeticComparisonOperators comparisonOperator, int participantCurrentResult) =>
+        new EventCondition { participantName = participantName, comparisonOperator = comparisonOperator, participantCurrentResult = participantCurrentResult };
+
     public static GameLoader Build()
     {
         GameObject prefabs = new GameObject("Prefabs");
@@ -59,6 +72,19 @@ public static class LoaderScene
             costPerExtremeBadMoodParticipantProgressPoint = 20,
             costPerParticipantUnhappyProgressPoint = 10,
             benifitPerParticipantHappyProgressPoint = 20,
+            participantEvents = new[]
+            {
+                Event("General", "Military Coup", "The army is restless: raise the General's spirits before he marches.", "The army seized power.", 6, false,
+                    If("General", ArithmeticComparisonOperators.GreaterThan, 12)),
+                Event("Banker", "Bank Run", "The people are taking their savings out of the banks.", "The banks collapsed.", 2, false,
+                    If("Banker", ArithmeticComparisonOperators.LessThan, 15)),
+                Event("Priest", "Holy Pilgrimage", "The faithful are marching to the capital.", "The pilgrims turned against you.", 4, true,
+                    If("Priest", ArithmeticComparisonOperators.GreaterThan, 5), If("Worker", ArithmeticComparisonOperators.GreaterThan, 5)),
+                Event("Journalist", "Scandal", "The papers print a scandal about your ministers.", "The scandal brought your government down.", 3, true,
+                    If("Journalist", ArithmeticComparisonOperators.LessThan, 12)),
+                Event("Worker", "General Strike", "The factories stand still.", "The strike brought the country to a halt.", 5, false,
+                    If("Worker", ArithmeticComparisonOperators.LessThan, 8), If("Banker", ArithmeticComparisonOperators.GreaterThan, 12)),
+            },
         });
 
         GameEconomyManager gameEconomyManager = Prefab<GameEconomyManager>(prefabs, "GameEconomyManager");

@@ -80,24 +80,22 @@ public class PlayScreenTests : GameTest
     public void SelectParticipantAlertsTheFirstNewEventShowsEachButtonAndOpensNormalDecision()
     {
         Load("Select Participant");
-        AudioClip clip = AudioClip.Create("Event", 44100, 1, 44100, false);
-        ParticipantEvent Event(string who, string name) => new ParticipantEvent
-        {
-            participantName = who, canActivateIfAnEventAlreadyExists = true, eventName = name, alertBackgroundImage = S(name), participantBackgroundImage = S(name + " bg"), eventSoundClip = clip, startingResultValue = 8,
-            eventConditions = new[] { new EventCondition { participantName = "General", comparisonOperator = ArithmeticComparisonOperators.LessThan, participantCurrentResult = 11 } },
-        };
-        UnityHost.SetFields(Game, new { participantEvents = new[] { Event("Banker", "Bank Run"), Event("Journalist", "Scandal") } });
         Game.AnswerJudgementMinimumDecisionQuestion("Priest", true);
         Game.UpdateJaillSentences();
-        Game.currentParticipantName = "General";
+        foreach (string name in new[] { "Worker", "Banker", "General" })
+        {
+            Game.currentParticipantName = name;
+            Game.AnswerCurrentParticipantCurrentNormalQuestion(name != "Banker");
+            Game.UpdateGameProgress();
+        }
         var canvas = Select();
         Run(0.02f);
-        Assert.Equal(("Bank Run", "Bank Run"), (Shown(alert.transform, "Header"), Seen(alert.transform, "Picture")));
+        Assert.Equal(("Bank Run", "Bank Run Alert"), (Shown(alert.transform, "Header"), Seen(alert.transform, "Picture")));
         Assert.False(Sound.isMusicPlaying);
-        Assert.Same(clip, Sound.soundSource.clip);
-        Assert.Equal(("$900", null), (Shown(TopBar(canvas), "Cash"), Shown(TopBar(canvas), "Coins")));
+        Assert.Equal("Bank Run", Sound.soundSource.clip.name);
+        Assert.Equal(("$650", null), (Shown(TopBar(canvas), "Cash"), Shown(TopBar(canvas), "Coins")));
         Assert.Contains("Quit Panel", Visible(TopBar(canvas)));
-        Assert.Equal(new[] { "General:General,,disabled,", "Banker:Banker,Bank Run bg,,", "Priest:Priest,,bars,3", "Journalist:Journalist,Scandal bg,,", "Worker:Worker,,," },
+        Assert.Equal(new[] { "General:General,,disabled,", "Banker:Banker,Bank Run Background,,", "Priest:Priest,,bars,3", "Journalist:Journalist,Scandal Background,,", "Worker:Worker,,," },
             canvas.GetComponentsInChildren<ParticipantButtonPanelController>().Select(b => $"{Shown(b, "Name")}:{Seen(b, "Button")},{Seen(b, "Event")},{Seen(b, "Disabled")},{Shown(b, "Countdown")}"));
         Run(1f);
         Assert.True(Sound.isMusicPlaying);
