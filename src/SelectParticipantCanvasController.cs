@@ -3,8 +3,8 @@
  * a choice is made. Start shows an alert for the first new participant event, adds the top bar
  * with cash and quit controls, and sets each button's picture, jail bars, event image and disabled
  * state. Tapping a participant who is neither jailed nor current (unless the only one free) makes
- * that participant current and loads "Normal Decision", while quitting loads "Main Menu". Both scene changes start the
- * move-out animation and wait one frame before loading.
+ * that participant current and loads "Normal Decision", while quitting loads "Main Menu". Both
+ * scene changes start the move-out animation and wait one frame before loading.
  */
 using UnityEngine;
 using System.Collections;
