@@ -65,7 +65,8 @@ public class BorrowMoneyAmountDecisionCanvasController : MonoBehaviour {
 		// amount one
 		int normalQuestionCost = GameManager.SharedGameManager.GetCostPerNormalQuestionYesAnswer ();
 		borrowigAmountOne = Mathf.Abs(GameManager.SharedGameManager.availableCash) + normalQuestionCost;
-		borrowigAmountOneInCoins = borrowigAmountOne / cashPerCoin;
+		// rounded up, so that the coins lend at least the amount needed
+		borrowigAmountOneInCoins = (borrowigAmountOne + cashPerCoin - 1) / cashPerCoin;
 		borrowigAmountOneButtonCashText.text = "$" + borrowigAmountOne.ToString ("N0");
 		borrowigAmountOneButtonCoinsText.text = "(" + borrowigAmountOneInCoins.ToString ("N0") + " Coins)";
 	}

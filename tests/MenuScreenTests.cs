@@ -59,9 +59,9 @@ public class MenuScreenTests : GameTest
     public void BorrowingTakesTheCoinsAndLendsTheCashOrAsksToBuyCoins()
     {
         BorrowMoneyDecisionCanvasController decision = BorrowScreens();
-        Game.BorrowCash(-1050);
+        Game.BorrowCash(-1055);
         decision.BorrowButtonTapped();
-        Assert.Equal(new[] { "$150", "(15 Coins)", "$500", "(50 Coins)", "$1,000", "(100 Coins)" },
+        Assert.Equal(new[] { "$155", "(16 Coins)", "$500", "(50 Coins)", "$1,000", "(100 Coins)" },
             new[] { "One", "One Coins", "Two", "Two Coins", "Three", "Three Coins" }.Select(name => Shown(amount, name)));
         amount.BorrowAmountThreeButtonTapped();
         AlertCanvasController alert = Find<AlertCanvasController>();
@@ -72,7 +72,7 @@ public class MenuScreenTests : GameTest
         Run(0.02f);
         Assert.Null(Find<AlertCanvasController>());
         amount.BorrowAmountOneButtonTapped();
-        Assert.Equal((35, 100), (Coins, Game.availableCash));
+        Assert.Equal((34, 105), (Coins, Game.availableCash));
         Run(0.02f);
         Assert.Equal("Select Participant", Scene);
     }
