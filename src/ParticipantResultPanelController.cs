@@ -133,9 +133,10 @@ public class ParticipantResultPanelController : MonoBehaviour
 
         if (progressDifference != 0)
         {
-            StartCoroutine(ShowParticipantProgressTransition(participant));
+            Coroutine transition = StartCoroutine(ShowParticipantProgressTransition(participant));
 
             yield return new WaitForSeconds(1);
+            yield return transition;
 
             ShowParticipantCurrentProgress(participant);
         }

@@ -162,7 +162,7 @@ public class PlayScreenTests : GameTest
         Assert.Contains("Jail", Visible(panels[2]));
         Assert.Equal("-100 red", Reward(panels[2]));
         Assert.Equal("$900", Shown(TopBar(canvas), "Cash"));
-        Run(3f);
+        Run(3.4f);
         Assert.Equal((new string('n', 14) + "xxx", "+60 green", null), (Marks(panels[0]), Reward(panels[0]), Reward(panels[1])));
         Assert.Equal("Positive Points", Sound.soundSource.clip.name);
         Run(1f);
@@ -189,7 +189,7 @@ public class PlayScreenTests : GameTest
         var canvas = Results("Banker", "Priest");
         Run(0.02f);
         Assert.Equal(("bg", "eeeeee", new string('a', 13)), (Seen(panels[0], "Event"), Marks(panels[0]), Marks(panels[1])));
-        Run(8f);
+        Run(8.5f);
         Assert.Equal(("wwww", new string('A', 16)), (Marks(panels[0]), Marks(panels[1])));
         Assert.Equal("$640", Shown(TopBar(canvas), "Cash"));
     }

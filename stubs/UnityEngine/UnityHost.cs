@@ -76,7 +76,7 @@ namespace UnityEngine
                         Call(invoke.owner, invoke.method);
                 }
             foreach (Coroutine coroutine in coroutines.ToArray())
-                if (!coroutine.stopped && frame > coroutine.frame && now + 1e-6 >= coroutine.resumeAt)
+                if (!coroutine.stopped && frame > coroutine.frame && now + 1e-6 >= coroutine.resumeAt && !(coroutine.routine.Current is Coroutine { stopped: false }))
                     Step(coroutine);
             coroutines.RemoveAll(coroutine => coroutine.stopped);
         }
