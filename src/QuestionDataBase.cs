@@ -129,7 +129,7 @@ public class QuestionDataBase{
                         int valueToValidate;
                         bool isNumber=false;
                         for(int i=0;i<2;i++){
-                            isNumber=int.TryParse(dataEntries[column],out valueToValidate);
+                            isNumber=int.TryParse(dataEntries[column+i],out valueToValidate);
                             if(!isNumber){
                                 Debug.Log("error : line "+(line+1)+" : "+fileName+" column "+(column+i )+" value is not a number.");
                             } else if(valueToValidate<-3|| valueToValidate>3){
