@@ -31,7 +31,7 @@ public class FreeGiftCanvasController : MonoBehaviour {
 
 	public void ShowCanvas() {
 		gameObject.SetActive (true);
-		gamePlayTopBarPanelController.RefreshAvailableCashCount ();
+		gamePlayTopBarPanelController.RefreshAvailableCoinsCount ();
 		GUIAnimSystem.Instance.MoveIn (transform, true);
 	}
 
