@@ -38,11 +38,10 @@ public class SpinningWheelController : MonoBehaviour {
                 currentRotatingSpeed=Mathf.SmoothStep(rotatingSpeed,0,percentage);
 
             } else {
-                // With 8 sectors each spans 45 degrees, so a z angle of 100 gives sector 2. A
-                // listener must be subscribed, because the event is invoked without a null check.
+                // With 8 sectors each spans 45 degrees, so a z angle of 100 gives sector 2.
                 int sector = (int) (rectTransform.eulerAngles.z / anglePerSector);
 
-                OnRotationStopped(sector);
+                if(OnRotationStopped!=null) OnRotationStopped(sector);
 
                 currentRotatingSpeed=0;
                 isStarted=false;

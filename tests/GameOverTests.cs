@@ -111,6 +111,9 @@ public class GameOverTests : GameTest
         Screen();
         Game.isNotificationOff = true;
         int notes = Notes;
+        // a wheel that stops while no one listens raises nothing
+        Build<SpinningWheelController>(Node("Unheard Wheel", null, false), new { numberOfSectors = 8 }).StartRotation(0, 1);
+        Run(0.04f);
         over.FreeGiftButtonTapped();
         wheel.transform.eulerAngles = new Vector3(0, 0, 359f);
         wheel.StartRotation(0, 1);
