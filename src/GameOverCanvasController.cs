@@ -159,7 +159,7 @@ public class GameOverCanvasController : MonoBehaviour
 
 	void HandleAdvertisementShowResult (ShowResult result)
 	{
-		if (result != ShowResult.Failed)
+		if (result == ShowResult.Finished)
 		{
 			GameEconomyManager.SharedGameEconomyManager.AddCoins (coinsToBeGiveForWatchingAdvertisement);
 			GameManager.SharedGameManager.PlayCoinsEarnedSound ();

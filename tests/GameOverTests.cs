@@ -1,4 +1,6 @@
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.iOS;
 using UnityEngine.UI;
 
@@ -48,6 +50,9 @@ public class GameOverTests : GameTest
         Screen(() => { for (int i = 0; i < 3; i++) Game.UpdateGameProgress(); Game.GameOver(); });
         Assert.Equal(("You resigned." + Luck, "3 Weeks", null, true), (Shown(over, "Reason"), Shown(over, "Weeks"), Shown(over, "Best"), badge.gameObject.activeInHierarchy));
         Assert.Equal(("$1,000", "50", "Free Gift", true), (Shown(over, "Cash"), Shown(over, "Coins"), Shown(over, "Free Gift"), giftButton.enabled));
+        // the ad plug-in reports a skipped ad: nothing is earned
+        typeof(GameOverCanvasController).GetMethod("HandleAdvertisementShowResult", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(over, new object[] { ShowResult.Skipped });
+        Assert.Equal((50, ""), (Coins, Shown(over, "Earn Coins")));
         over.EarnCoinsButtonTapped();
         Assert.Equal(("20 coins earned", 70, "70", false), (Shown(over, "Earn Coins"), Coins, Shown(over, "Coins"), earnButton.enabled));
         over.MainMenuButtonTapped();
