@@ -84,6 +84,7 @@ public class GameOverCanvasController : MonoBehaviour
 		if (Advertisement.IsReady () == false)
 		{
 			earnCoinsText.gameObject.transform.parent.gameObject.SetActive (false);
+			Invoke ("PlayFreeGiftPanelEntranceSound", 2.5f);
 		}
 		else
 		{
@@ -91,7 +92,6 @@ public class GameOverCanvasController : MonoBehaviour
 		}
 
 		GameManager.SharedGameManager.PlayGameOverSound ();
-		Invoke ("PlayFreeGiftPanelEntranceSound", 2.5f);
 		GUIAnimSystem.Instance.MoveIn (transform, true);
 	}
 
