@@ -208,7 +208,7 @@ public class GameManager : MonoBehaviour
 			SharedGameManager = this;
 			DontDestroyOnLoad (gameObject);
 
-			GameObject guiAnimSystemGameObject = (GameObject)Instantiate (guiAnimSystemPrefab);
+			GameObject guiAnimSystemGameObject = Instantiate (guiAnimSystemPrefab);
 			guiAnimSystemGameObject.transform.SetParent (transform);
 			GUIAnimSystem.Instance.m_AutoAnimation = false;
 

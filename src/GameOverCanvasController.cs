@@ -71,7 +71,7 @@ public class GameOverCanvasController : MonoBehaviour
 			bestScoreValueText.text = GameManager.SharedGameManager.GetBestScore ().ToString () + " Weeks";
 		}
 
-		GameObject gamePlayTopBarPanel = (GameObject)Instantiate (gamePlayTopBarPanelPrefab);
+		GameObject gamePlayTopBarPanel = Instantiate (gamePlayTopBarPanelPrefab);
 		gamePlayTopBarPanel.transform.SetParent (transform, false);
 		gamePlayTopBarPanelController = gamePlayTopBarPanel.GetComponent<GamePlayTopBarPanelController> ();
 		gamePlayTopBarPanelController.ShowAvailableCoinsPanel ();

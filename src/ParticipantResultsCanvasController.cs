@@ -31,7 +31,7 @@ public class ParticipantResultsCanvasController : MonoBehaviour
     {
         continueButton.interactable = false;
 
-        GameObject gamePlayTopBarPanelInstance = Instantiate(gamePlayTopBarPanelPrefab) as GameObject;
+        GameObject gamePlayTopBarPanelInstance = Instantiate(gamePlayTopBarPanelPrefab);
         gamePlayTopBarPanelInstance.transform.SetParent(transform, false);
         gamePlayTopBarPanelController = gamePlayTopBarPanelInstance.GetComponent<GamePlayTopBarPanelController>();
         gamePlayTopBarPanelController.ShowAvailableCashPanel();

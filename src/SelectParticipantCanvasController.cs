@@ -58,7 +58,7 @@ public class SelectParticipantCanvasController : MonoBehaviour {
         }
 
 
-        GameObject gamePlayTopBarPanel=(GameObject)Instantiate(gamePlayTopBarPanelPrefab);
+        GameObject gamePlayTopBarPanel=Instantiate(gamePlayTopBarPanelPrefab);
         // Passing false keeps the prefab's local layout instead of its world position.
         gamePlayTopBarPanel.transform.SetParent(transform,false);
         gamePlayTopBarPanelController=gamePlayTopBarPanel.GetComponent<GamePlayTopBarPanelController>();
