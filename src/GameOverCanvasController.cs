@@ -172,7 +172,7 @@ public class GameOverCanvasController : MonoBehaviour
 	#region Free Gift Methods
 	void SetNextFreeGiftTimeStamp ()
 	{
-		long intervalInTicks = 5L * 60 * 60 * 10000000;
+		long intervalInTicks = 5 * TimeSpan.TicksPerHour;
 		long nextFreeGiftGivenTimeStamp = DateTime.Now.Ticks + intervalInTicks;
 		ZPlayerPrefs.SetString (NEXT_FREE_GIFT_TIME_STAMP_TICKS, nextFreeGiftGivenTimeStamp.ToString ());
 	}
