@@ -47,16 +47,16 @@ public class QuestionDataBase{
         judgmentMinimumQuestionRecordsDictionary=new Dictionary<string, List<QuestionRecord>>();
         judgmentMinimumQuestionIndexeDictionary=new Dictionary<string, int>();
 
-        TextAsset eventQuestions=Resources.Load<TextAsset> ("Data/judgment_minimum_questions_database");
-        LoadJudgmentQuestions(eventQuestions.text,judgmentMinimumQuestionRecordsDictionary,judgmentMinimumQuestionIndexeDictionary);
+        TextAsset judgmentMinimumQuestions=Resources.Load<TextAsset> ("Data/judgment_minimum_questions_database");
+        LoadJudgmentQuestions(judgmentMinimumQuestions.text,judgmentMinimumQuestionRecordsDictionary,judgmentMinimumQuestionIndexeDictionary);
 
         //load all judgment maximum questions
 
         judgmentMaximumQuestionRecordsDictionary=new Dictionary<string, List<QuestionRecord>>();
         judgmentMaximumQuestionIndexeDictionary=new Dictionary<string, int>();
 
-        TextAsset judgmentQuestions=Resources.Load<TextAsset> ("Data/judgment_maximum_questions_database");
-        LoadJudgmentQuestions(judgmentQuestions.text,judgmentMaximumQuestionRecordsDictionary,judgmentMaximumQuestionIndexeDictionary);
+        TextAsset judgmentMaximumQuestions=Resources.Load<TextAsset> ("Data/judgment_maximum_questions_database");
+        LoadJudgmentQuestions(judgmentMaximumQuestions.text,judgmentMaximumQuestionRecordsDictionary,judgmentMaximumQuestionIndexeDictionary);
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ public class QuestionDataBase{
         normalQuestionRecordsDictionary=new Dictionary<string, List<QuestionRecord>>();
         normalQuestionIndexeDictionary=new Dictionary<string, int>();
 
-        List <QuestionRecord> eventQuestionRecords=new List<QuestionRecord>();
+        List <QuestionRecord> normalQuestionRecords=new List<QuestionRecord>();
 
         for (int participantIndex=0;participantIndex<participantNames.Count;participantIndex++) {
             // The resource path is built from the lower-cased participant name between a fixed
@@ -145,7 +145,7 @@ public class QuestionDataBase{
                     participantReaction.valueIfNo=int.Parse(dataEntries[column++]);
                     questionRecord.participantReactions.Add(participantReaction);
                 }
-                eventQuestionRecords.Add(questionRecord);
+                normalQuestionRecords.Add(questionRecord);
             }
 
             // Dictionary.Add throws on a duplicate participant name.
@@ -154,7 +154,7 @@ public class QuestionDataBase{
             normalQuestionIndexeDictionary.Add(participantNames[participantIndex],-1);
         }
 
-        foreach (QuestionRecord questionRecord in eventQuestionRecords) {
+        foreach (QuestionRecord questionRecord in normalQuestionRecords) {
             normalQuestionRecordsDictionary[questionRecord.askedBy].Add(questionRecord);
         }
 
