@@ -53,13 +53,13 @@ public class AlertCanvasController : MonoBehaviour
 
 	#region Custom Functions
 
-	public void ShowCanvas(string titleTextString, string messageTextString, string okButtonTextString, string closeButtonTextString)
+	public void ShowCanvas(string titleTextString, string messageTextString, string okButtonTextString, string cancelButtonTextString)
 	{
 		gameObject.SetActive(true);
 		titleText.text = titleTextString;
 		messageText.text = messageTextString;
 		okButtonText.text = okButtonTextString;
-		cancelButtonText.text = closeButtonTextString;
+		cancelButtonText.text = cancelButtonTextString;
 		GUIAnimSystem.Instance.MoveIn(gameObject.transform, true);
 	}
 
