@@ -138,7 +138,7 @@ public class GameOverCanvasController : MonoBehaviour
 		if (GameManager.SharedGameManager.isNotificationOff == false)
 		{
 			DateTime fireDateTime = new DateTime (nextFreeGiftTimeStampTicks);
-			ScheduleLocalLocalNotification (fireDateTime, "Free Gift", "Your Free Gift is ready!");
+			ScheduleLocalNotification (fireDateTime, "Free Gift", "Your Free Gift is ready!");
 		}
 	}
 	#endregion
@@ -178,7 +178,7 @@ public class GameOverCanvasController : MonoBehaviour
 	}
 
 
-	 void ScheduleLocalLocalNotification (DateTime fireDate, string alertAction, string alertBody)
+	 void ScheduleLocalNotification (DateTime fireDate, string alertAction, string alertBody)
 	{
 		NotificationServices.ScheduleLocalNotification (new LocalNotification { fireDate = fireDate, alertAction = alertAction, alertBody = alertBody });
 	}
