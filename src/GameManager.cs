@@ -352,14 +352,12 @@ public class GameManager : MonoBehaviour
 				list.Add (kVP.Value.participantName);
 			}
 		}
-		int randomValue = UnityEngine.Random.Range (0, list.Count);
-		return list [randomValue];
+		return list [UnityEngine.Random.Range (0, list.Count)];
 	}
 
 	public string GetJudgementMinimumDecisionQuestion (string participantName)
 	{
-		QuestionRecord questionRecord = questionDataBase.GetNextJudgmentMinimumQuestion (participantName);
-		return questionRecord.question;
+		return questionDataBase.GetNextJudgmentMinimumQuestion (participantName).question;
 	}
 
 	public void AnswerJudgementMinimumDecisionQuestion (string participantName, bool isYesAnswered)
@@ -387,14 +385,12 @@ public class GameManager : MonoBehaviour
 				list.Add (kVP.Value.participantName);
 			}
 		}
-		int randomValue = UnityEngine.Random.Range (0, list.Count);
-		return list [randomValue];
+		return list [UnityEngine.Random.Range (0, list.Count)];
 	}
 
 	public string GetJudgementMaximumDecisionQuestion (string participantName)
 	{
-		QuestionRecord questionRecord = questionDataBase.GetNextJudgmentMaximumQuestion (participantName);
-		return questionRecord.question;
+		return questionDataBase.GetNextJudgmentMaximumQuestion (participantName).question;
 	}
 
 	public void AnswerJudgementMaximumDecisionQuestion (string participantName, bool isYesAnswered)
@@ -502,8 +498,7 @@ public class GameManager : MonoBehaviour
 
 	public void GameOver ()
 	{
-		int bestScore = GetBestScore ();
-		if (gameProgress > bestScore)
+		if (gameProgress > GetBestScore ())
 		{
 			ZPlayerPrefs.SetInt (BEST_SCORE_KEY, gameProgress);
 			ZPlayerPrefs.Save ();

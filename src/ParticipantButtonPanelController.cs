@@ -25,8 +25,7 @@ public class ParticipantButtonPanelController : MonoBehaviour
 
     public void SetParticipantImage(Sprite participantSprite)
     {
-        Image participantImage = participantButton.GetComponent<Image>();
-        participantImage.sprite = participantSprite;
+        participantButton.GetComponent<Image>().sprite = participantSprite;
     }
 
     public void SetIsJailed(Sprite jailBarsSprite, int jailedCountdown)

@@ -101,8 +101,7 @@ public class SettingsCanvasController : MonoBehaviour {
 
     public void MoreGamesButtonTapped(){
         GameManager.SharedGameManager.PlayButtonSound();
-        string url="https://play.google.com/store/apps/developer?id=GARTAREX";
-        Application.OpenURL(url);
+        Application.OpenURL("https://play.google.com/store/apps/developer?id=GARTAREX");
     }
 
     public void MusicCreditButtonTapped(){

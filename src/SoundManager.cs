@@ -60,8 +60,7 @@ public class SoundManager : MonoBehaviour {
 
     public void PlayRandomSound(bool randomizePitch,params AudioClip[] clips){
         // clips must not be empty: Random.Range(0, 0) gives 0 and clips[0] then throws.
-        int randomIndex=Random.Range(0,clips.Length);
-        PlaySound(randomizePitch,clips[randomIndex]);
+        PlaySound(randomizePitch,clips[Random.Range(0,clips.Length)]);
 
     }
 
@@ -69,8 +68,7 @@ public class SoundManager : MonoBehaviour {
         if(randomizePitch){
             // The random pitch stays on the source, so later sounds played without randomizing
             // keep it.
-            float randomPitch=Random.Range(lowPitchRange,highPitchRange);
-            soundSource.pitch=randomPitch;
+            soundSource.pitch=Random.Range(lowPitchRange,highPitchRange);
         }
 
         soundSource.clip=audioClip;
