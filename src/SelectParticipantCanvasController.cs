@@ -86,9 +86,7 @@ public class SelectParticipantCanvasController : MonoBehaviour {
                     participantButtonPanelControllers[i].HideEventImage();
                 }
 
-                // The current participant's button is disabled only while more than one
-                // participant is free: with 5 buttons and 3 jailed, 5 - 3 = 2, so it is disabled.
-                if(participantName==GameManager.SharedGameManager.currentParticipantName && (participantButtonPanelControllers.Length-jailedParticipantNames.Count)>1){
+                if(IsDisabledAsCurrentParticipant(participantName,jailedParticipantNames.Count)){
                     participantButtonPanelControllers[i].DisableParticipantButton(participantDisabledImage);
                 }
             }
@@ -111,12 +109,20 @@ public class SelectParticipantCanvasController : MonoBehaviour {
             return;
         }
 
-        if(participantName==GameManager.SharedGameManager.currentParticipantName && (participantButtonPanelControllers.Length-GameManager.SharedGameManager.GetJailedParticipants().Count)>1){
+        if(IsDisabledAsCurrentParticipant(participantName,GameManager.SharedGameManager.GetJailedParticipants().Count)){
             return;
         }
 
         GameManager.SharedGameManager.currentParticipantName=participantName;
         ShowNextScene("Normal Decision");
+    }
+
+    /// <summary>
+    /// The current participant's button is disabled only while more than one participant is free:
+    /// with 5 buttons and 3 jailed, 5 - 3 = 2, so it is disabled.
+    /// </summary>
+    bool IsDisabledAsCurrentParticipant(string participantName,int jailedParticipantCount){
+        return participantName==GameManager.SharedGameManager.currentParticipantName && (participantButtonPanelControllers.Length-jailedParticipantCount)>1;
     }
 
     void ShowNextScene(string levelName){
